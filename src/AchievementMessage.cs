@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Сообщение о полученном достижении
+public class AchievementMessage : GameComponentBase {
+}

@@ -1,0 +1,6 @@
+// Владелец здания или войска
+public enum Owner {
+	Player,
+	Enemy,
+	Neutral
+}

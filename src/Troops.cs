@@ -1,0 +1,23 @@
+using ru.evrevex.logic;
+using UnityEngine;
+
+// Войско в пути
+public class Troops : MonoBehaviour {
+
+	public Owner Owner;
+
+	public int Amount;
+
+	public BuildingBase Target;
+
+	// 50 - обычная скорость
+	public float SpeedCoef = 50;
+
+	// Войско исчезло
+	public event DLogicEvent OnResult;
+
+	public event DLogicEvent OnAchieEarned;
+
+	public void Burn(float seconds) {
+	}
+}

@@ -1,0 +1,3 @@
+// Деревня
+public class Village : BuildingBase {
+}

@@ -1,0 +1,5 @@
+namespace ru.evrevex.logic {
+
+	// Обработчик логического события
+	public delegate void DLogicEvent(object sender, LogicEventArgs args);
+}
