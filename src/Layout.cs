@@ -13,8 +13,17 @@ public static partial class Layout {
 		var prefabs = Obj("Prefabs", null);
 		prefabs.SetActive(false);
 		var main = Obj("Main", null).AddComponent<Main>();
+		var scoreboard = Scoreboard(prefabs.transform);
 		main.mainMenu = MainMenu(prefabs.transform);
 		return main;
+	}
+
+	// Табло рекордов: ввод имени и лучшие результаты; его берут экран рекордов и LevelLoader
+	static GameObject Scoreboard(Transform prefabs) {
+		var scoreboard = Obj("Scoreboard", prefabs);
+		scoreboard.AddComponent<ScoreBoardSaveUser>();
+		scoreboard.AddComponent<ScoreBoardScores>();
+		return scoreboard;
 	}
 
 	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0) {
