@@ -10,20 +10,92 @@ public class BuildingBase : GameComponentBase {
 
 	public bool IsSelected;
 
-	public float GoldGenerationSpeed;
+	// Рост гарнизона и золото в секунду (у замка - по его уровням)
+	public float TroopsSpeed;
 
-	public int GoldUpgrPrice;
+	public float GoldSpeed;
 
-	public int TroopsUpgrPrice;
+	// Текст гарнизона, отметка выделения, кнопки улучшений (их может не быть)
+	public tk2dTextMesh TroopsText;
+
+	public Renderer Selection;
+
+	public tk2dSimpleButton UpgrGoldBtn;
+
+	public tk2dSimpleButton UpgrTroopsBtn;
 
 	public tk2dSpriteAnimator DefenceAnim;
 
 	public override event DLogicEvent OnResult;
 
+	private float growth;
+
+	private bool pause;
+
+	public virtual float TroopsGenerationSpeed {
+		get { return TroopsSpeed; }
+	}
+
+	public virtual float GoldGenerationSpeed {
+		get { return GoldSpeed; }
+	}
+
+	// Цена следующего уровня; 0 - улучшать некуда
+	public virtual int GoldUpgrPrice {
+		get { return 0; }
+	}
+
+	public virtual int TroopsUpgrPrice {
+		get { return 0; }
+	}
+
+	void Awake() {
+		if (UpgrGoldBtn) UpgrGoldBtn.OnClickEnable += (s, e) => { if (!pause) Upgrade(true); };
+		if (UpgrTroopsBtn) UpgrTroopsBtn.OnClickEnable += (s, e) => { if (!pause) Upgrade(false); };
+	}
+
+	protected virtual void Update() {
+		// Гарнизон растёт у владельца, нейтральный стоит
+		if (!pause && Owner != Owner.Neutral) {
+			growth += Time.deltaTime * TroopsGenerationSpeed;
+			if (growth >= 1) {
+				growth--;
+				TroopsAmount++;
+			}
+		}
+		TroopsText.text = Owner + " " + TroopsAmount;
+		TroopsText.Commit();
+		Selection.enabled = IsSelected;
+	}
+
+	public void Pause(params object[] args) {
+		pause = (bool)args[0];
+	}
+
 	public virtual void SetUpgrGoldButton(bool enable) {
+		SetButton(UpgrGoldBtn, enable);
 	}
 
 	public virtual void SetUpgrTroopsButton(bool enable) {
+		SetButton(UpgrTroopsBtn, enable);
+	}
+
+	// Кнопки улучшений видны только у зданий игрока
+	private void SetButton(tk2dSimpleButton button, bool enable) {
+		if (!button) return;
+		button.Enabled = enable;
+		button.renderer.enabled = Owner == Owner.Player;
+	}
+
+	// Улучшение по цене: уровень растёт, LevelLoader забирает цену у владельца [владелец, цена]
+	public void Upgrade(bool gold) {
+		int price = gold ? GoldUpgrPrice : TroopsUpgrPrice;
+		if (price <= 0) return;
+		LevelUp(gold);
+		OnResult(this, new LogicEventArgs("EventUpgraded", (int)Owner, price));
+	}
+
+	protected virtual void LevelUp(bool gold) {
 	}
 
 	public void Plague() {

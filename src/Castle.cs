@@ -13,4 +13,26 @@ public class Castle : BuildingBase {
 	public bool isUpgrFromStartTroop;
 
 	public bool isUpgrFromStartGold;
+
+	// Уровни 1..6: рост гарнизона и золото в секунду, цена следующего уровня
+	public override float TroopsGenerationSpeed {
+		get { return 0.25f + 0.25f * TroopsLevel; }
+	}
+
+	public override float GoldGenerationSpeed {
+		get { return 0.25f + 0.25f * GoldLevel; }
+	}
+
+	public override int GoldUpgrPrice {
+		get { return GoldLevel < 6 ? 10 * GoldLevel : 0; }
+	}
+
+	public override int TroopsUpgrPrice {
+		get { return TroopsLevel < 6 ? 15 * TroopsLevel : 0; }
+	}
+
+	protected override void LevelUp(bool gold) {
+		if (gold) GoldLevel++;
+		else TroopsLevel++;
+	}
 }

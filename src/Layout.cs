@@ -15,6 +15,12 @@ public static partial class Layout {
 		var main = Obj("Main", null).AddComponent<Main>();
 		var scoreboard = Scoreboard(prefabs.transform);
 		main.mainMenu = MainMenu(prefabs.transform);
+		main.help = Help(prefabs.transform);
+		main.credits = Credits(prefabs.transform);
+		main.achievements = Achievements(prefabs.transform);
+		main.leaderboard = Leaderboard(prefabs.transform);
+		main.levelSelector = LevelSelect(prefabs.transform);
+		main.levelLoader = LevelLoader(prefabs.transform, scoreboard);
 		return main;
 	}
 

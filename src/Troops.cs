@@ -18,6 +18,14 @@ public class Troops : MonoBehaviour {
 
 	public event DLogicEvent OnAchieEarned;
 
+	// Текст численности
+	public tk2dTextMesh AmountText;
+
+	void Update() {
+		AmountText.text = Owner + " " + Amount;
+		AmountText.Commit();
+	}
+
 	public void Burn(float seconds) {
 	}
 }

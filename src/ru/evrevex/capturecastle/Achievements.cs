@@ -11,5 +11,28 @@ namespace ru.evrevex.capturecastle
         public Achievements()
         {
         }
+
+        public override void OnEnter(params object[] args)
+        {
+            ParentAdvanced.DoGlobalEvent(this, "on_create_achievements");
+        }
+
+        public override void Btn(params object[] args)
+        {
+            switch ((string)args[0])
+            {
+                case "btn_BackBtn":
+                    ParentAdvanced.SetActiveLogic("init", new object[0]);
+                    break;
+            }
+        }
+
+        public override void OnUpdate(params object[] args)
+        {
+            if (Input.GetKeyDown(KeyCode.Escape))
+            {
+                ParentAdvanced.SetActiveLogic("init", new object[0]);
+            }
+        }
     }
 }

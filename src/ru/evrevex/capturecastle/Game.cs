@@ -100,7 +100,7 @@ namespace ru.evrevex.capturecastle
                 case "btn_Next":
                     // Next level's difficulty is capped at the stars already earned there; e.g.
                     // playing at 3 when the next slot holds 1 starts it at 1.
-                    int diff = difficult <= difficultyLevel[ levelIdx + 1 - lidxMod ] ? difficult : difficultyLevel[ levelIdx + 1 - lidxMod ];
+                    int diff = System.Math.Min(difficult, Controller.DiffLevelGet((levelIdx + 1) / 12)[(levelIdx + 1) % 12]);
                     // A slot with no stars yet would give difficulty 0, which zeroes every score
                     // change, so it is raised to 1.
                     if (diff == 0) diff = 1;
