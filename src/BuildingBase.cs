@@ -32,12 +32,29 @@ public class BuildingBase : GameComponentBase {
 
 	private bool pause;
 
-	public virtual float TroopsGenerationSpeed {
+	// Академия, о которой здание узнало из её событий
+	private Academy academy;
+
+	// Скорости с бонусом академии
+	public float TroopsGenerationSpeed {
+		get { return TroopsRate * Factor(Academy.BonusType.TroopsGenSpeed); }
+	}
+
+	public float GoldGenerationSpeed {
+		get { return GoldRate * Factor(Academy.BonusType.GoldGenSpeed); }
+	}
+
+	protected virtual float TroopsRate {
 		get { return TroopsSpeed; }
 	}
 
-	public virtual float GoldGenerationSpeed {
+	protected virtual float GoldRate {
 		get { return GoldSpeed; }
+	}
+
+	// Множитель бонуса, пока академия у того же владельца
+	private float Factor(Academy.BonusType type) {
+		return academy && academy.Owner == Owner && academy.Bonus == type ? academy.Factor : 1;
 	}
 
 	// Цена следующего уровня; 0 - улучшать некуда
@@ -98,7 +115,9 @@ public class BuildingBase : GameComponentBase {
 	protected virtual void LevelUp(bool gold) {
 	}
 
+	// Чума забирает половину гарнизона
 	public void Plague() {
+		TroopsAmount -= TroopsAmount / 2;
 	}
 
 	public void PlayDefenceAnim(string name) {
@@ -106,5 +125,6 @@ public class BuildingBase : GameComponentBase {
 	}
 
 	public void OnAcademyUpgraded(object sender, LogicEventArgs args) {
+		academy = (Academy)sender;
 	}
 }

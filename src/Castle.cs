@@ -15,11 +15,11 @@ public class Castle : BuildingBase {
 	public bool isUpgrFromStartGold;
 
 	// Уровни 1..6: рост гарнизона и золото в секунду, цена следующего уровня
-	public override float TroopsGenerationSpeed {
+	protected override float TroopsRate {
 		get { return 0.25f + 0.25f * TroopsLevel; }
 	}
 
-	public override float GoldGenerationSpeed {
+	protected override float GoldRate {
 		get { return 0.25f + 0.25f * GoldLevel; }
 	}
 

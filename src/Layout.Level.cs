@@ -34,6 +34,16 @@ public static partial class Layout {
 		"24 44 5 5 n13 n13 e16 e16 n18 e13 e13 e13 F42 G34 A40",
 	};
 
+	// Обучение по уровням: у уровня 1 три шага, у прочих одна панель
+	static readonly Dictionary<int, string[]> tutorials = new Dictionary<int, string[]> {
+		{ 1, new[] { "Click your castle to select it", "Click another building: half of the troops march there", "Capture every enemy building to win" } },
+		{ 2, new[] { "Spend gold on the upgrade buttons of your castle" } },
+		{ 5, new[] { "Hold the fort: it sends 30 troops to your castle every 30 seconds" } },
+		{ 9, new[] { "Hold the gold mine: it gives 50 gold every 30 seconds" } },
+		{ 13, new[] { "Armageddon (50 gold) burns every marching troop; Plague (70 gold) halves enemy garrisons" } },
+		{ 19, new[] { "Upgrade your academy for a bonus; with no troops it turns neutral" } },
+	};
+
 	// Места деревень (x, y) по порядку
 	static readonly float[] villageSpots = { -3.5f, 2.5f, -3.5f, -2.5f, 3.5f, 2.5f, 3.5f, -2.5f, -1.5f, 1, 1.5f, -1, -1.5f, -1, 1.5f, 1 };
 
@@ -97,8 +107,8 @@ public static partial class Layout {
 
 		var am = Sprite("AchieMessage", t, 0, 3).gameObject;
 		loader.am = am.AddComponent<AchievementMessage>();
-		Text("AchieName", am.transform);
-		Text("AchieDescription", am.transform, "", 0, -0.5f);
+		loader.am.AchieName = Text("AchieName", am.transform);
+		loader.am.AchieDescription = Text("AchieDescription", am.transform, "", 0, -0.5f);
 		return loader.gameObject;
 	}
 
@@ -108,6 +118,11 @@ public static partial class Layout {
 		var t = level.transform;
 		level.N = n;
 		Button("Ground", t).transform.localScale = new Vector3(18, 10, 1);
+		string[] steps;
+		if (tutorials.TryGetValue(n, out steps)) {
+			level.help = Hidden(Text("Tutorial", t, "", 0, -4.2f)).gameObject.AddComponent<LevelHelp>();
+			level.help.Steps = steps;
+		}
 		level.PlayerCastle = Spot("PlayerCastleSpot", t, -6.5f, 0, "p" + d[0]);
 		level.EnemyCastle = Spot("EnemyCastleSpot", t, 6.5f, 0, "e" + d[1]);
 		level.EnemyCastle.GetComponent<BuildingProto>().TroopsLvl = int.Parse(d[2]);
