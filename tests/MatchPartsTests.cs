@@ -5,37 +5,9 @@ using Xunit;
 
 public class MatchPartsTests : Play
 {
-    static LevelLoader Loader
-    {
-        get { return GameObject.Find("LevelLoader").GetComponent<LevelLoader>(); }
-    }
-
-    static T Get<T>(string name)
-    {
-        return GameObject.Find(name).GetComponent<T>();
-    }
-
-    static string Text(string name)
-    {
-        return Get<tk2dTextMesh>(name).text;
-    }
-
-    static bool Shown(string name)
-    {
-        return Get<Renderer>(name).enabled;
-    }
-
     static Castle Castle(string name)
     {
         return Get<Castle>(name);
-    }
-
-    // Level n from the menu, the levels before it unlocked.
-    void Enter(int n)
-    {
-        Start();
-        GameObject.Find("Main").GetComponent<Main>().Controller.LevelIdx = n;
-        Run("wait 2", "click StartBtn", n > 12 ? "click FwdBtn" : "", "click Level" + n, "wait 0.1");
     }
 
     [Fact]

@@ -5,39 +5,6 @@ using Xunit;
 
 public class MatchTests : Play
 {
-    static CaptureCastleController Controller
-    {
-        get { return GameObject.Find("Main").GetComponent<Main>().Controller; }
-    }
-
-    static LevelLoader Loader
-    {
-        get { return GameObject.Find("LevelLoader").GetComponent<LevelLoader>(); }
-    }
-
-    static T Get<T>(string name)
-    {
-        return GameObject.Find(name).GetComponent<T>();
-    }
-
-    static string Text(string name)
-    {
-        return Get<tk2dTextMesh>(name).text;
-    }
-
-    static bool Shown(string name)
-    {
-        return Get<Renderer>(name).enabled;
-    }
-
-    // Level n from the menu, the levels before it unlocked.
-    void Enter(int n)
-    {
-        Start();
-        Controller.LevelIdx = n;
-        Run("wait 2", "click StartBtn", "click Level" + n, "wait 0.1");
-    }
-
     [Fact]
     public void Level1ShowsItsBuildingsWithNoGoldNorScore()
     {

@@ -6,7 +6,6 @@ using Xunit;
 
 public class MenuScreensTests : Play
 {
-    static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
     static bool Drawn(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().enabled; }
     static bool OnMenu() { return GameObject.Find("MenuScreen") != null; }
 

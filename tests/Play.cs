@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using ru.evrevex.capturecastle;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,39 @@ public abstract class Play : IDisposable
     {
         var b = Button(name);
         return b != null && b.Enabled && b.Shown;
+    }
+
+    protected static CaptureCastleController Controller
+    {
+        get { return GameObject.Find("Main").GetComponent<Main>().Controller; }
+    }
+
+    protected static LevelLoader Loader
+    {
+        get { return GameObject.Find("LevelLoader").GetComponent<LevelLoader>(); }
+    }
+
+    protected static T Get<T>(string name)
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
+    protected static string Text(string name)
+    {
+        return Get<tk2dTextMesh>(name).text;
+    }
+
+    protected static bool Shown(string name)
+    {
+        return Get<Renderer>(name).enabled;
+    }
+
+    // Level n from the menu, the levels before it unlocked.
+    protected void Enter(int n)
+    {
+        Start();
+        Controller.LevelIdx = n;
+        Run("wait 2", "click StartBtn", n > 12 ? "click FwdBtn" : "", "click Level" + n, "wait 0.1");
     }
 
     public void Dispose()
