@@ -39,17 +39,15 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf = true;
 
-        public GameObject(string name = "GameObject", params Type[] types)
+        public GameObject(string name = "GameObject")
         {
             this.name = name;
             components.Add(new Transform { gameObject = this });
             Engine.roots.Add(this);
-            foreach (var t in types) AddComponent(t);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public bool activeInHierarchy { get { return !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
@@ -58,10 +56,9 @@ namespace UnityEngine
             if (activeInHierarchy) Engine.Awaken(this);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            var c = (Component)Activator.CreateInstance(type);
+            var c = Activator.CreateInstance<T>();
             c.gameObject = this;
             components.Add(c);
             if (activeInHierarchy) Engine.Awaken(this);
@@ -143,7 +140,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
@@ -177,8 +173,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
     }
 
     public class Animation : Behaviour
@@ -201,7 +196,4 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }
