@@ -69,7 +69,7 @@ public class MenuScreensTests : Play
         Assert.Equal("400", Text("Score 2"));
         PlayerPrefs.FilePath = PlayerPrefs.FilePath; // a new start reads the file again
         Start("wait 2", "click TopScoresBtn");
-        Assert.Equal("Zed", GameObject.Find("Main").GetComponent<ru.evrevex.capturecastle.Main>().Controller.UserName);
+        Assert.Equal("Zed", Controller.UserName);
         Assert.Equal("Zed", Text("User 2"));
         Run("key Escape");
         Assert.True(OnMenu());
