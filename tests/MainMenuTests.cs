@@ -19,13 +19,17 @@ public class MainMenuTests : Play
     }
 
     [Fact]
-    public void ShopOpensWithItsButtonsAndClosesByMainMenu()
+    public void ShopOpensWithItsButtonsAndClosesByMainMenuOrShopBtn()
     {
         Start("wait 2", "click ShopBtn");
         Assert.All(shop, b => Assert.True(Enabled(b)));
         Assert.All(menu.Take(5), b => Assert.False(Enabled(b)));
         Assert.Equal(0.5f, GameObject.Find("Backdrop").GetComponent<SpriteRenderer>().color.a);
+        Assert.True(Enabled("ShopBtn"));
         Run("click MainMenu");
+        Assert.All(shop, b => Assert.False(Button(b).Shown));
+        Assert.All(menu, b => Assert.True(Enabled(b)));
+        Run("click ShopBtn", "click ShopBtn");
         Assert.All(shop, b => Assert.False(Button(b).Shown));
         Assert.All(menu, b => Assert.True(Enabled(b)));
     }

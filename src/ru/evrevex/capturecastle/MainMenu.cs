@@ -72,7 +72,7 @@ namespace ru.evrevex.capturecastle
                     if (shopWnd)
                     {
                         ParentAdvanced.DoGlobalEvent(this, "on_btn_disable");
-                        ParentAdvanced.DoGlobalEvent(this, "on_btn_enable_only", new string[] { "AdsOffBtn", "RestoreBtn", "MainMenu" });
+                        ParentAdvanced.DoGlobalEvent(this, "on_btn_enable_only", new string[] { "AdsOffBtn", "RestoreBtn", "MainMenu", "ShopBtn" });
                     }
                     else
                     {
