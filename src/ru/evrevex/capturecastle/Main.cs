@@ -75,8 +75,8 @@ namespace ru.evrevex.capturecastle
             controller.Add("game", new Game());
             controller.Add("help", new Help());
             controller.Add("leaderboard", new Leaderboard());
-            controller.Add("achievements", new Achievements());
-            controller.Add("credits", new Credits());
+            controller.Add("achievements", new InfoScreen("on_create_achievements"));
+            controller.Add("credits", new InfoScreen("on_create_credits"));
             controller.OnGlobalEvent += HandleOnGlobalEvent;
             controller.SetActiveLogic("init", new object[0]);
         }

@@ -4,17 +4,21 @@ using UnityEngine;
 namespace ru.evrevex.capturecastle
 {
     /// <summary>
-    /// The Achievements screen; BackBtn and Escape return to the menu.
+    /// A screen to read, such as Achievements or Credits, created by its own event;
+    /// BackBtn and Escape return to the menu.
     /// </summary>
-    public class Achievements : CaptureCastleUnityLogicAdvanced
+    public class InfoScreen : CaptureCastleUnityLogicAdvanced
     {
-        public Achievements()
+        private readonly string createEvent;
+
+        public InfoScreen(string createEvent)
         {
+            this.createEvent = createEvent;
         }
 
         public override void OnEnter(params object[] args)
         {
-            ParentAdvanced.DoGlobalEvent(this, "on_create_achievements");
+            ParentAdvanced.DoGlobalEvent(this, createEvent);
         }
 
         public override void Btn(params object[] args)
