@@ -993,18 +993,15 @@ public class LevelLoader : GameComponentBase
             target.Owner = t.Owner;
             target.TroopsAmount = captureRest;
 
-            // Capturing the Academy re-rolls its bonus. The enemy gets a random pick from the
-            // three bonus types and the player gets SetBonus.
+            // Capturing the Academy re-rolls its bonus: a random pick from the three bonus types.
+            // The player gets it at once through SetBonus, the enemy on the Academy's next Update.
             if (target.GetType() == typeof(Academy))
             {
+                Academy.BonusType[] bonus = new Academy.BonusType[] { Academy.BonusType.GoldGenSpeed, Academy.BonusType.TroopsGenSpeed, Academy.BonusType.TroopsMoveSpeed };
+                this.Academy.Bonus = bonus[UnityEngine.Random.Range(0, bonus.Length)];
                 if (t.Owner == Owner.Player)
                 {
                     ((Academy)target).SetBonus();
-                }
-                else if (t.Owner == Owner.Enemy)
-                {
-                    Academy.BonusType[] bonus = new Academy.BonusType[] { Academy.BonusType.GoldGenSpeed, Academy.BonusType.TroopsGenSpeed, Academy.BonusType.TroopsMoveSpeed };
-                    this.Academy.Bonus = bonus[UnityEngine.Random.Range(0, bonus.Length)];
                 }
             }
 

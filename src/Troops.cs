@@ -24,10 +24,10 @@ public class Troops : MonoBehaviour {
 	public tk2dTextMesh AmountText;
 
 	void Update() {
-		// Встреча с чужим войском на дороге - бой
+		// Встреча с чужим войском на дороге - бой; дороги к замку сдвинуты до 0.45, поэтому радиус 0.5
 		foreach (Transform t in transform.parent) {
 			var other = t.GetComponent<Troops>();
-			if (this && other && other.Owner != Owner && Vector3.Distance(t.position, transform.position) < 0.4f) {
+			if (this && other && other.Owner != Owner && Vector3.Distance(t.position, transform.position) < 0.5f) {
 				Fight(other);
 			}
 		}
