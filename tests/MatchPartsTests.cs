@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using ru.evrevex.capturecastle;
 using UnityEngine;
@@ -68,26 +70,44 @@ public class MatchPartsTests : Play
         Assert.InRange(int.Parse(Text("GoldMine/Timer")), 29, 30);
     }
 
-    [Fact]
-    public void UpgradingACapturedAcademyRaisesItsOwnersBonusAndEmptyTurnsItNeutral()
+    // The player's academy effects as factors: gold speed, troop growth, move speed
+    static double[] Effects()
     {
-        Enter(19);
-        var academy = Get<Academy>("Academy");
-        academy.TroopsAmount = 0;
-        Run("click PlayerCastle", "click Academy", "wait 3.5");
-        Assert.Equal(Owner.Player, academy.Owner);
-        Assert.Equal(0.6, Loader.Player.GoldGenerationSpeed, 3);
+        return new double[] { Loader.Player.GoldGenerationSpeed / 0.5, Castle("PlayerCastle").TroopsGenerationSpeed / 0.5, Loader.Player.Tms_mod }.Select(f => Math.Round(f, 3)).ToArray();
+    }
+
+    static double[] Effects(Academy.BonusType kind, double factor)
+    {
+        return Enumerable.Range(0, 3).Select(i => i == (int)kind ? factor : 1).ToArray();
+    }
+
+    [Fact]
+    public void CapturingTheAcademyRollsThePlayersBonusUpgradingRaisesItAndEmptyTurnsItNeutral()
+    {
+        var kinds = new HashSet<Academy.BonusType>();
+        Academy academy = null;
+        for (int i = 0; i < 20; i++)
+        {
+            Enter(19);
+            academy = Get<Academy>("Academy");
+            academy.TroopsAmount = 0;
+            Run("click PlayerCastle", "click Academy", "wait 3.5");
+            Assert.Equal(Owner.Player, academy.Owner);
+            Assert.Equal(Effects(academy.Bonus, 1.2), Effects());
+            kinds.Add(academy.Bonus);
+        }
+        Assert.True(kinds.Count > 1);
         Loader.Player.Gold = 20;
         Run("wait 0.1", "click Academy/Upgr");
         Assert.Equal(2, academy.Level);
-        Assert.Equal(0.7, Loader.Player.GoldGenerationSpeed, 3);
+        Assert.Equal(Effects(academy.Bonus, 1.4), Effects());
         Assert.InRange(Loader.Player.Gold, 0, 1);
         Assert.Equal("Diligent Scholar", Text("AchieName"));
         academy.TroopsAmount = 0;
         Run("wait 0.1");
         Assert.Equal(Owner.Neutral, academy.Owner);
         Assert.Equal(1, academy.Level);
-        Assert.Equal(0.5, Loader.Player.GoldGenerationSpeed, 3);
+        Assert.Equal(Effects(academy.Bonus, 1), Effects());
         Assert.False(Button("Academy/Upgr").Shown);
     }
 
@@ -141,14 +161,17 @@ public class MatchPartsTests : Play
     }
 
     [Fact]
-    public void ThePlayersLargerGroupWinsARoadFight()
+    public void ThePlayersLargerGroupWinsARoadFightBetweenAVillageAndACastle()
     {
-        Enter(1);
-        Run("click PlayerCastle", "click EnemyCastle");
-        Loader.MoveTroops(Owner.Enemy, 3, Castle("EnemyCastle").transform.position, Castle("PlayerCastle"));
+        Enter(2);
+        var village = Get<Village>("Village1");
+        village.Owner = Owner.Player;
+        village.TroopsAmount = 6;
+        Run("click Village1", "click EnemyCastle");
+        Loader.MoveTroops(Owner.Enemy, 2, Castle("EnemyCastle").transform.position, village);
         Run("wait 4");
         var troops = Loader.AllTroops.Single();
-        Assert.Equal(Owner.Player + " 2", troops.Owner + " " + troops.Amount);
+        Assert.Equal(Owner.Player + " 1", troops.Owner + " " + troops.Amount);
         Assert.True(Achvmnts.Fight.Earned);
         Assert.Equal("Fight", Text("AchieName"));
     }
