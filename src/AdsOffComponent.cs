@@ -1,19 +1,13 @@
 using ru.evrevex.logic;
-using UnityEngine;
 
 // Покупка отключения рекламы
 public class AdsOffComponent : GameComponentBase {
 
 	private const string PRODUCT = "ads_off"; // Товар в магазине
 
-	// Реклама включена, пока отключение не куплено
-	public static bool IsAdEnabled {
-		get { return PlayerPrefs.GetInt("adsOff", 0) == 0; }
-		private set {
-			PlayerPrefs.SetInt("adsOff", value ? 0 : 1);
-			PlayerPrefs.Save();
-		}
-	}
+	// Реклама включена, пока магазин в этом запуске не ответил, что отключение куплено
+	// (покупкой или восстановлением); сохранённое значение ничего не решает, старт включает её
+	public static bool IsAdEnabled { get; internal set; } = true;
 
 	public override event DLogicEvent OnResult;
 

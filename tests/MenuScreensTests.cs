@@ -85,9 +85,12 @@ public class MenuScreensTests : Play
     }
 
     [Fact]
-    public void UnpaidPurchaseLeavesAdsOnAndRestoreClosesTheShop()
+    public void UnpaidPurchaseLeavesAdsOnEvenWithAStoredAdsOffAndRestoreClosesTheShop()
     {
-        Start("wait 2", "click ShopBtn", "click AdsOffBtn");
+        File.WriteAllText(PlayerPrefs.FilePath, "adsOff=1\n");
+        Start("wait 2", "click ShopBtn");
+        Assert.True(Enabled("AdsOffBtn"));
+        Run("click AdsOffBtn");
         Assert.All(new[] { "StartBtn", "HelpBtn", "ShopBtn", "AdsOffBtn", "RestoreBtn", "MainMenu" }, b => Assert.True(Enabled(b)));
         Assert.True(AdsOffComponent.IsAdEnabled);
         Run("click RestoreBtn");
@@ -96,16 +99,15 @@ public class MenuScreensTests : Play
     }
 
     [Fact]
-    public void PaidPurchaseTurnsAdsOffForGoodAndRestores()
+    public void PaidPurchaseTurnsAdsOffAndANewStartGetsItBackByRestore()
     {
         Billing.AnswerPaidForTests(true);
         Start("wait 2", "click ShopBtn", "click AdsOffBtn");
         Assert.False(AdsOffComponent.IsAdEnabled);
         Assert.False(Enabled("AdsOffBtn"));
         Start("wait 2");
-        Assert.False(Button("AdsOffBtn").Enabled);
-        PlayerPrefs.FilePath = Path.Combine(folder, "fresh.txt"); // a new install
-        Start("wait 2", "click ShopBtn", "click RestoreBtn");
+        Assert.True(AdsOffComponent.IsAdEnabled);
+        Run("click ShopBtn", "click RestoreBtn");
         Assert.False(AdsOffComponent.IsAdEnabled);
     }
 }

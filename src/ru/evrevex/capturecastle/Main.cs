@@ -66,6 +66,7 @@ namespace ru.evrevex.capturecastle
                 { "on_create_level_loader", levelLoader },
             };
 
+            AdsOffComponent.IsAdEnabled = true;
             controller = new CaptureCastleController();
             controller.Add("start", new Start());
             controller.Add("sync", new Sync());
