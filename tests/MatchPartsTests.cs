@@ -29,7 +29,7 @@ public class MatchPartsTests : Play
     [Fact]
     public void AIAttacksWhatHalfCanTakeElseReinforcesAndBuysTheCheapestUpgrade()
     {
-        Enter(3);
+        Enter(8);
         var villages = Enumerable.Range(1, 4).Select(i => Get<Village>("Village" + i)).ToArray();
         Castle("EnemyCastle").TroopsAmount = 20;
         villages[2].TroopsAmount = 6;
@@ -119,13 +119,13 @@ public class MatchPartsTests : Play
         academy.Bonus = Academy.BonusType.TroopsGenSpeed;
         academy.Owner = Owner.Enemy;
         Run("wait 0.1");
-        Assert.Equal(1.25 * 1.2, Castle("EnemyCastle").TroopsGenerationSpeed, 3);
+        Assert.Equal(0.5 * 1.2, Castle("EnemyCastle").TroopsGenerationSpeed, 3);
         Assert.Equal(0.5, Castle("PlayerCastle").TroopsGenerationSpeed, 3);
         academy.Bonus = Academy.BonusType.TroopsMoveSpeed;
         academy.Upgrade(true);
         Assert.Equal(1.4f, Loader.Enemy.Tms_mod);
         Assert.Equal(1f, Loader.Player.Tms_mod);
-        Assert.Equal(1.25, Castle("EnemyCastle").TroopsGenerationSpeed, 3);
+        Assert.Equal(0.5, Castle("EnemyCastle").TroopsGenerationSpeed, 3);
     }
 
     [Fact]
