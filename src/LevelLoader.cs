@@ -801,7 +801,7 @@ public class LevelLoader : GameComponentBase
 
     private void OnAcademyUpgraded(object sender, LogicEventArgs args)//event
     {
-        if (!Achvmnts.AncntKnow.Earned && ((Academy)sender).Level == 6)
+        if (!Achvmnts.AncntKnow.Earned && ((Academy)sender).Level == 6 && ((Academy)sender).Owner == player.Owner)
         {
             this.OnResult(this, new LogicEventArgs("EventAchieEarned", Achvmnts.AncntKnow.Name));
         }

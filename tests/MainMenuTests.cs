@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using ru.evrevex.capturecastle;
+using ru.evrevex.logic;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +16,9 @@ public class MainMenuTests : Play
         Start();
         Assert.All(menu, b => Assert.False(Enabled(b)));
         Assert.All(shop, b => Assert.False(Button(b).Shown));
+        var logics = Controller.Cast<KeyValuePair<string, ILogic>>().ToList();
+        Assert.Equal(Controller.Count, logics.Count);
+        Assert.IsType<MainMenu>(logics.Single(l => l.Key == "mainmenu").Value);
         Run("wait 2");
         Assert.All(menu, b => Assert.True(Enabled(b)));
         Assert.All(shop, b => Assert.False(Button(b).Shown));

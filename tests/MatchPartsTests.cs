@@ -209,6 +209,21 @@ public class MatchPartsTests : Play
     }
 
     [Fact]
+    public void Level12WonWithinThreeMinutesOfARestartEarnsTheHourglass()
+    {
+        Enter(12);
+        Run("wait 181", "click PauseBtn", "click Restart", "wait 0.1");
+        Castle("EnemyCastle").TroopsAmount = 0;
+        Get<Village>("Village3").TroopsAmount = 0;
+        Vector3 p = Castle("PlayerCastle").transform.position;
+        Loader.MoveTroops(Owner.Player, 50, p, Castle("EnemyCastle"));
+        Loader.MoveTroops(Owner.Player, 50, p, Get<Village>("Village3"));
+        Run("wait 10");
+        Assert.Equal("Level Complete!", Text("MessageText"));
+        Assert.True(Achvmnts.Hrglss.Earned);
+    }
+
+    [Fact]
     public void Level1TutorialRunsItsThreeStepsOnceAndLevel2PanelShowsOnce()
     {
         Enter(1);

@@ -54,6 +54,7 @@ namespace ru.evrevex.capturecastle
             endLevelTimer = 1f;
             isPause = false;
             isHgls = false;
+            hglsTimer = 180f;
             isLevelEnded = false;
             levelIdx = (int)args[0];
             difficult = (int)args[1];
@@ -120,6 +121,7 @@ namespace ru.evrevex.capturecastle
         {
             if (!AdsOffComponent.IsAdEnabled) return;
             if (!interstitialPressed) interstitialPressed = true;
+            failedReceiveInterstitial = false;
             AdMobAndroid.requestInterstital("YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
             AdMobAndroidManager.interstitialReceivedAdEvent -= HandleinterstitialReceivedAdEvent;
             AdMobAndroidManager.interstitialDismissingScreenEvent -= HandleinterstitialDismissingScreenEvent;
@@ -151,11 +153,10 @@ namespace ru.evrevex.capturecastle
         /// </summary>
         protected void ShowInterstitial()
         {
-            // No return follows this switch, so the code below still runs afterwards and falls
-            // into the else branch as well.
             if (failedReceiveInterstitial)
             {
                 ParentAdvanced.SetActiveLogic("levelselect", new object[] { bundle });
+                return;
             }
             if (!interstitialPressed) interstitialPressed = true;
             ParentAdvanced.DoGlobalEvent(this, "on_btn_disable");

@@ -114,9 +114,8 @@ namespace ru.evrevex.logic
 
         public IEnumerator GetEnumerator()
         {
-            // Yields a single item, the dictionary's enumerator itself, rather than the individual
-            // entries.
-            yield return logics.GetEnumerator();
+            // Each entry is a name and logic pair.
+            return logics.GetEnumerator();
         }
 
         #endregion
