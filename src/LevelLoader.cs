@@ -52,7 +52,7 @@ public class LevelLoader : GameComponentBase
     public tk2dSimpleButton plagueBtn;
     private bool isArmageddonEffect = false;
     public AudioClip plagueSound;
-    private bool isSPellEnabled;
+    private bool isSpellEnabled;
 
     public SpriteRenderer loading;
 
@@ -414,10 +414,10 @@ public class LevelLoader : GameComponentBase
         this.level.GetComponentInChildren<tk2dSimpleButton>().OnClickEnable += this.HandleOnClearSelect;
 
         // The scoreboard is spawned far off screen with its buttons left uninitialised.
-        GameObject swrd = this.CreateObject(this.scoreboard, new Vector3(1000,1000), string.Empty);
-        swrd.GetComponentInChildren<ScoreBoardSaveUser>().InitBtns = false;
-        swrd.GetComponentInChildren<ScoreBoardScores>().InitBtns = false;
-        swrd = null;
+        GameObject board = this.CreateObject(this.scoreboard, new Vector3(1000,1000), string.Empty);
+        board.GetComponentInChildren<ScoreBoardSaveUser>().InitBtns = false;
+        board.GetComponentInChildren<ScoreBoardScores>().InitBtns = false;
+        board = null;
 
         this.buildings = new List<BuildingBase>();
 
@@ -550,9 +550,9 @@ public class LevelLoader : GameComponentBase
         plagueBtn.Enabled = false;
         // Spells exist only after level 12. The buttons start disabled and CheckSpells enables
         // them once gold is enough.
-        isSPellEnabled = (level.N > 12);
-        armaBtn.renderer.enabled = isSPellEnabled;
-        plagueBtn.renderer.enabled = isSPellEnabled;
+        isSpellEnabled = (level.N > 12);
+        armaBtn.renderer.enabled = isSpellEnabled;
+        plagueBtn.renderer.enabled = isSpellEnabled;
 
         OnResult(this, new LogicEventArgs("EventLevelCreated", level.N, playerBuildsCount, enemyBuildsCount));
 
@@ -718,7 +718,7 @@ public class LevelLoader : GameComponentBase
 
     private void Plague()
     {
-        if (pause || player.Gold < this.PlaguePrice || !isSPellEnabled) return;
+        if (pause || player.Gold < this.PlaguePrice || !isSpellEnabled) return;
 
         player.Gold -= this.PlaguePrice;
         buildings.ForEach(x =>
@@ -734,7 +734,7 @@ public class LevelLoader : GameComponentBase
 
     private void CallArmageddon()
     {
-        if (pause || player.Gold < this.ArmageddonPrice || !isSPellEnabled) return;
+        if (pause || player.Gold < this.ArmageddonPrice || !isSpellEnabled) return;
         Debug.Log(allTroops.Count);
         // Every marching troop is burned, both sides included. When the effect ends the end-level
         // check is raised.
@@ -941,7 +941,7 @@ public class LevelLoader : GameComponentBase
 
     private void CheckSpells()
     {
-        if (!isSPellEnabled)
+        if (!isSpellEnabled)
             return;
 
         plagueBtn.Enabled = player.Gold >= PlaguePrice;

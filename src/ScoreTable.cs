@@ -77,10 +77,10 @@ public class ScoreTable : MonoBehaviour {
 			Sorting(items);
 
 		// Entries that belong to the current player, matched by name only.
-		var delitel = items.Where(x=>x.UserName==ScoreBoardData.userName).ToList();
+		var playerItems = items.Where(x=>x.UserName==ScoreBoardData.userName).ToList();
 		// Если в списке нет записи с текущим игроком (попал без своей записи) - подмениваем последний 
 		// элемент (записи созданы по ТЗ с нулем) элементом с данными текущего игрока
-		if (delitel.Count == 0) {
+		if (playerItems.Count == 0) {
 			// Подменяем предпоследнего игрока на виртуального игрока с именем "..."
 			items [items.Count - 2].UserName = "...";
 			// Expects at least two items. A score of -1 makes the "..." row show a blank score,

@@ -23,7 +23,7 @@ public class SpriteSmoothlyShow : MonoBehaviour {
 
 	// Плавно скрываем задник
 	public void Hide (Action callBack = null) {
-		StartCoroutine (Hidding (callBack));
+		StartCoroutine (Hiding (callBack));
 	}
 
 	IEnumerator Showing (Action callBack) {
@@ -43,7 +43,7 @@ public class SpriteSmoothlyShow : MonoBehaviour {
 		}
 	}
 
-	IEnumerator Hidding (Action callBack) {
+	IEnumerator Hiding (Action callBack) {
 		var counterTime = timeoutShow;
 		while (counterTime > 0) {
 			// This is the mirror of Showing. Clamping at 0 makes the last frame fully transparent.

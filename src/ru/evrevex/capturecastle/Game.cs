@@ -13,9 +13,9 @@ namespace ru.evrevex.capturecastle
     /// </summary>
     public class Game : CaptureCastleUnityLogicAdvanced
     {
-        private int palyerBuildings;        // количество одаленных зданий у играющего
+        private int playerBuildings;        // количество одаленных зданий у играющего
         private int enemyBuildings;        // количество одаленных зданий у врага
-        private int palyerTroops;           // количество юнитов у играющего
+        private int playerTroops;           // количество юнитов у играющего
         private int enemyTroops;           // количество юнитов у врага
         private int level;                  // текущий уровень
         private int difficult;              // уровень сложности
@@ -193,7 +193,7 @@ namespace ru.evrevex.capturecastle
                 case "end_level_created":
 
                     level = (int)callee_ret[0];
-                    palyerBuildings = (int)callee_ret[1];
+                    playerBuildings = (int)callee_ret[1];
                     enemyBuildings = (int)callee_ret[2];
                     ParentAdvanced.DoGlobalEvent(this, "on_btn_disable");
                     ParentAdvanced.DoGlobalEvent(this, "on_btn_enable_only", new string[] { "PauseBtn" });
@@ -207,16 +207,16 @@ namespace ru.evrevex.capturecastle
                     break;
                 case "end_building_captured":
 
-                    BuildingCapruted((string)callee_ret[0], (string)callee_ret[1], (bool)callee_ret[2], (int)callee_ret[3]);                    
+                    BuildingCaptured((string)callee_ret[0], (string)callee_ret[1], (bool)callee_ret[2], (int)callee_ret[3]);                    
                     // A side that has lost every building asks the scene to confirm the end; the
                     // actual result is fixed later in end_level.
-                    if (palyerBuildings == 0)
+                    if (playerBuildings == 0)
                         ParentAdvanced.DoGlobalEvent(this, "on_check_end_level", Owner.Player);
                     else if (enemyBuildings == 0)
                         ParentAdvanced.DoGlobalEvent(this, "on_check_end_level", Owner.Enemy);
                     break;
                 case "end_level":
-                    if ( palyerBuildings == 0 ) 
+                    if ( playerBuildings == 0 ) 
                     {
                         endLevel = true;
                         isPlayerWin = false;
@@ -394,13 +394,13 @@ namespace ru.evrevex.capturecastle
         /// Owner strings are "Player" or "Enemy"; any other value, such as neutral, changes no
         /// count. Academies move the counts but never the score.
         /// </summary>
-        private void BuildingCapruted(string newowner, string oldowner, bool isAcademy, int neutral)
+        private void BuildingCaptured(string newowner, string oldowner, bool isAcademy, int neutral)
         {
             neutralBuildings = neutral;
             switch (newowner)
             {
                 case "Player":
-                    palyerBuildings++;
+                    playerBuildings++;
                     if (!isAcademy)
                         UpdateLevelScores(100);
                     break;
@@ -414,7 +414,7 @@ namespace ru.evrevex.capturecastle
             switch (oldowner)
             {
                 case "Player":
-                    palyerBuildings--;
+                    playerBuildings--;
                     // Losing a building costs 10 more than capturing one earns, so recapturing the
                     // same building leaves a net loss.
                     if (!isAcademy)
