@@ -137,7 +137,7 @@ public class LevelLoader : GameComponentBase
 
         am.Hide();
         // The stored flag is 1 or 0 and is used directly as the volume.
-        AudioListener.volume = (float)PlayerPrefs.GetInt("audio", 1);
+        AudioListener.volume = PlayerPrefs.GetInt("audio", 1);
         if (AudioListener.volume == 0)
         {
             audioBtn.gameObject.GetComponent<SpriteRenderer>().sprite = audioBtns[1];
@@ -417,7 +417,6 @@ public class LevelLoader : GameComponentBase
         GameObject board = this.CreateObject(this.scoreboard, new Vector3(1000,1000), string.Empty);
         board.GetComponentInChildren<ScoreBoardSaveUser>().InitBtns = false;
         board.GetComponentInChildren<ScoreBoardScores>().InitBtns = false;
-        board = null;
 
         this.buildings = new List<BuildingBase>();
 
@@ -713,7 +712,6 @@ public class LevelLoader : GameComponentBase
         {
             this.Plague();
         };
-        b = null;
     }
 
     private void Plague()
@@ -850,7 +848,6 @@ public class LevelLoader : GameComponentBase
         GameObject o = this.CreateObject(this.troopsProto, addPos, string.Empty);
         Troops tr = o.GetComponent<Troops>();
         TransformMovementPosition movement = o.GetComponent<TransformMovementPosition>();
-        o = null;
         tr.Owner = owner;
         tr.Amount = amount;
         tr.Target = To;
@@ -921,8 +918,6 @@ public class LevelLoader : GameComponentBase
         {
             this.enemy.Troops.Remove(tr);
         }
-
-        tr = null;
     }
 
     private void CheckUpgradeAvailable(Player p)
@@ -967,8 +962,6 @@ public class LevelLoader : GameComponentBase
 
     private void SiegeBuilding(Troops t, BuildingBase target)
     {
-        string animName = string.Empty;
-
         // A positive remainder captures the building and that remainder becomes its garrison.
         // Example: 12 attacking 9 leaves 3 in the building, now owned by the attacker. A remainder
         // of zero or less is a successful defence.
@@ -984,10 +977,9 @@ public class LevelLoader : GameComponentBase
                 this.MoveFrom = null;
             }
 
-            animName = "DefenceFail";
             siege.clip = defences[1];
             siege.Play();
-            target.PlayDefenceAnim(animName);
+            target.PlayDefenceAnim("DefenceFail");
 
             Owner prev = target.Owner;
             target.Owner = t.Owner;
@@ -1059,10 +1051,9 @@ public class LevelLoader : GameComponentBase
             // unchanged.
             target.TroopsAmount = -captureRest;
 
-            animName = "DefenceSucc";
             siege.clip = defences[0];
             siege.Play();
-            target.PlayDefenceAnim(animName);
+            target.PlayDefenceAnim("DefenceSucc");
         }
 
         if (t.transform.position.x < target.transform.position.x)
@@ -1171,7 +1162,7 @@ public class LevelLoader : GameComponentBase
                 int amount = Mathf.CeilToInt(this.MoveFrom.TroopsAmount / 2f);
                 this.MoveFrom.TroopsAmount -= amount;
 
-                this.MoveTroops(Owner.Player, amount, (this.MoveFrom as BuildingBase).gameObject.transform.position, MoveTo);
+                this.MoveTroops(Owner.Player, amount, this.MoveFrom.gameObject.transform.position, MoveTo);
                 this.MoveTo = null;
                 this.MoveFrom.IsSelected = false;
                 this.MoveFrom = null;

@@ -35,7 +35,7 @@ public class SpriteSmoothlyShow : MonoBehaviour {
 				// and 0.9, alpha is 0.45 after 0.75 s.
 				counterTime = timeoutShow;
 			}
-			SetBackgroundAlpha (maxAlpha * (float)counterTime / timeoutShow);
+			SetBackgroundAlpha (maxAlpha * counterTime / timeoutShow);
 			yield return new WaitForEndOfFrame ();
 		}
 		if (callBack != null) {
@@ -50,7 +50,7 @@ public class SpriteSmoothlyShow : MonoBehaviour {
 			if ((counterTime -= Time.deltaTime) < 0) {
 				counterTime = 0;
 			}
-			SetBackgroundAlpha (maxAlpha * (float)counterTime/ timeoutShow);
+			SetBackgroundAlpha (maxAlpha * counterTime/ timeoutShow);
 			yield return new WaitForEndOfFrame ();
 		}
 		if (callBack != null) {

@@ -70,8 +70,7 @@ namespace ru.evrevex.capturecastle
 
                     // Level buttons are named "Level<n>" with n counted from 1; the first digit
                     // run is parsed and shifted to a zero-based index.
-                    string tmp = Regex.Match((string)args[0], @"\d+").Value;
-                    level = int.Parse(tmp) - 1;
+                    level = int.Parse(Regex.Match((string)args[0], @"\d+").Value) - 1;
                     // The star total of the current page decides how many difficulties are
                     // offered: under 12 starts at 1 directly, 12..23 offers up to 2, and 24 or
                     // more offers up to 3.
@@ -122,7 +121,7 @@ namespace ru.evrevex.capturecastle
             ParentAdvanced.DoGlobalEvent(this, "on_btn_disable");
             // Only the first LevelIdx levels get enabled buttons; the rest stay locked.
             string[] btnsList = new string[Controller.LevelIdx];
-            for (int i = 0; i < (int)Controller.LevelIdx; i++)
+            for (int i = 0; i < Controller.LevelIdx; i++)
                 btnsList[i] = "Level" + (i + 1);
 
             List<int> difficultyLvls = new List<int>( pages*12 );
