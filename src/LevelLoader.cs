@@ -616,14 +616,14 @@ public class LevelLoader : GameComponentBase
         // Both capture handlers reset the same counter, which the fort achievement uses.
         fortReinfCntr = 0;
         isFortCaptured = true;
-        releaseTimer = 30f;
+        releaseTimer = releaseCut;
     }
 
     private void HandleOnGMCaptured(object sender, LogicEventArgs args)
     {
         fortReinfCntr = 0;
         isGMCaptured = true;
-        releaseGMTimer = 30f;
+        releaseGMTimer = releaseCut;
     }
 
     private int fortReinfCntr;

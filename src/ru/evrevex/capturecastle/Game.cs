@@ -338,7 +338,7 @@ namespace ru.evrevex.capturecastle
 
                 // Unlocks the next level only when this level was the newest unlocked one, capped
                 // at 24.
-                if (Controller.LevelIdx == levelIdx+1 && Controller.LevelIdx < 24)
+                if (Controller.LevelIdx == levelIdx+1 && Controller.LevelIdx < CaptureCastleController.LEVELS)
                     Controller.LevelIdx++;
                 if (Controller.GetScore(levelIdx) < levelScore)
                 {
